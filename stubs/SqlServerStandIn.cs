@@ -76,7 +76,7 @@ public class SqlServerStandIn : DbConfiguration
             connection.Open();
             using (var command = connection.CreateCommand())
             {
-                command.CommandText = DbCreateDatabaseScript("2008", storeItemCollection);
+                command.CommandText = DbCreateDatabaseScript(GetDbProviderManifestToken(connection), storeItemCollection);
                 command.ExecuteNonQuery();
             }
             connection.Close();
