@@ -69,16 +69,17 @@ public class BlogRepositoryTests
     }
 
     [Fact]
-    public void Update_StampsModifiedOnAndCopiesFields()
+    public void Update_StampsModifiedOnAndCopiesFieldsButCreatedOn()
     {
         var post = Add();
 
-        new BlogRepository().Update(new BlogPost { Id = post.Id, Title = "New", Author = post.Author, Content = "New", CreatedOn = post.CreatedOn });
+        new BlogRepository().Update(new BlogPost { Id = post.Id, Title = "New", Author = post.Author, Content = "New" });
 
         var stored = new BlogRepository().GetById(post.Id);
         Assert.Equal("New", stored.Title);
         Assert.Equal("New", stored.Content);
         Assert.True(stored.ModifiedOn > post.ModifiedOn);
+        Assert.Equal(post.CreatedOn, stored.CreatedOn);
     }
 
     [Fact]

@@ -107,7 +107,8 @@ namespace WebApiAttributeDemo.DAL.Repository
             var item = GetById(post.Id);
             if (item != null)
             {
-                // SetValues copies every scalar property, CreatedOn included, from the given post.
+                // SetValues copies every scalar property from the given post; the stored CreatedOn stays.
+                post.CreatedOn = item.CreatedOn;
                 _context.Entry(item).CurrentValues.SetValues(post);
                 _context.SaveChanges();
             }
